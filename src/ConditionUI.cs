@@ -5,18 +5,15 @@ using System.Text;
 using MelonLoader;
 using UnityEngine;
 using UnityEngine.Events;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using TMPro;
-using static MOD_Telvevik.UIS.UISeachNpcCondition;
+using static MOD_Telvevik.UISeachNpcCondition;
 using static MOD_Telvevik.Tool.ModStringTool;
 using static MOD_Telvevik.Tool.UI.NewComponent;
 using static MOD_Telvevik.Tool.UI.CreateUI;
-using static MOD_Telvevik.Tool.ModDataTool;
 using MOD_Telvevik.Tool;
 using static UIMartialRealize;
 using static UITipItem;
-using PathologicalGames;
 
 namespace MOD_Telvevik
 {
@@ -239,7 +236,7 @@ namespace MOD_Telvevik
                 var buttonClickedEvent = programGroup.GetChild(i).GetChild(0).GetComponent<Button>().onClick;
                 buttonClickedEvent.RemoveAllListeners();
                 // Clicking a preset switches Section and reloads every group from it. trait2,
-                // type, area and setting are single-select.
+                // type, show, area and setting are single-select.
                 buttonClickedEvent.AddListener(new Action(delegate
                 {
                     var cCondition = ModMain.uISeachNpcCondition.conditionList;
@@ -247,12 +244,14 @@ namespace MOD_Telvevik
                     ChangeProgramName(ConditionList.sex, cCondition.sexList,index);
                     ChangeProgramName(ConditionList.race, cCondition.raceList, index);
                     ChangeProgramName(ConditionList.marryStatus, cCondition.marryStatusList, index);
+                    ChangeProgramName(ConditionList.talent, cCondition.talentList, index);
                     ChangeProgramName(ConditionList.grade, cCondition.gradeList, index);
                     ChangeProgramName(ConditionList.school, cCondition.schoolList, index);
                     ChangeProgramName(ConditionList.beauty, cCondition.beautyList, index);
                     ChangeProgramName(ConditionList.trait1, cCondition.traitList, index);
                     ChangeProgramName(ConditionList.trait2, cCondition.traitList, index, false);
                     ChangeProgramName(ConditionList.type, cCondition.typeList, index, false);
+                    ChangeProgramName(ConditionList.show, cCondition.showList, index, false);
                     ChangeProgramName(ConditionList.area, cCondition.areaList, index, false);
                     ChangeProgramName(ConditionList.setting, cCondition.settingList, index, false);
                     // button is created after this loop, so the null check covers clicks before it
@@ -332,9 +331,9 @@ namespace MOD_Telvevik
                                     });
                                     System.Action cancelAction = () => 
                                     {
-                                        // Cancelling re-sets the all-toggle, which runs this
-                                        // handler again with x true.
-                                        Toggles.First().Value.isOn = true;
+                                        // Cancelling turns the all-toggle off again, which
+                                        // undoes the select-all.
+                                        Toggles.First().Value.isOn = false;
                                     };
                                     UICheckPopup.InitData(title, comValue, buttonType, okAction,cancelAction);
                                 }

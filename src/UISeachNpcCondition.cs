@@ -218,17 +218,17 @@ namespace MOD_Telvevik
             if ((ConditionList.name.Contains("|!!!") || ConditionList.name.Contains("|！！！")) && (g.conf.schoolPost.GetPostName(worldUnitBase) == g.conf.schoolPost.GetPostName(SchoolPostType.beShi) || g.conf.schoolPost.GetPostName(worldUnitBase) == g.conf.schoolPost.GetPostName(SchoolPostType.longtou)))
                 return true;
 
-            // Each token holding "$" reads as "$grade", "$grade_mode" or "$grade_mode_count". The
-            // first character is dropped unchecked, so "$" must lead the token. For example,
-            // "$5_2_3" searches grade 5 without the realize item and needs a count above 3. Tokens
-            // with more than two underscores match nothing here.
+            // Each token holding "$" reads as "$_grade", "$_grade_mode" or "$_grade_mode_count", as
+            // the search tip states. The first two characters are dropped unchecked, so "$_" must
+            // lead the token. For example, "$_5_2_3" searches grade 5 without the realize item and
+            // needs a count above 3. Tokens with more than three underscores match nothing here.
             if (ConditionList.name.Contains("|$"))
             {
                 foreach (var item in ConditionList.name.Split('|'))
                 {
                     if (item.Contains("$"))
                     {
-                        string[] data = item.Remove(0, 1).Split('_');
+                        string[] data = item.Remove(0, 2).Split('_');
                         // A grade outside 1 to 10, or one that does not parse, falls back to the
                         // player's own grade.
                         if (!int.TryParse(data[0], out int FindGrade) || FindGrade <= 0 || FindGrade > 10)

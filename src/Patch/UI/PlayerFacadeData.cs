@@ -1,6 +1,5 @@
 using HarmonyLib;
 using System.Linq;
-using UnhollowerBaseLib;
 using UnityEngine;
 using UnityEngine.UI;
 using MOD_Telvevik.Tool;

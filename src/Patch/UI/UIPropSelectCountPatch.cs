@@ -1,6 +1,5 @@
 using HarmonyLib;
 using MOD_Telvevik.Tool;
-using MOD_Telvevik.Tool.PageFormatGeneral;
 using UnityEngine.UI;
 using static MOD_Telvevik.Tool.GameDate;
 
