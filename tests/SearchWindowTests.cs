@@ -26,6 +26,9 @@ namespace Tests
             Assert.Equal(new[] { false, false, true }, window.Row("性别").Select(x => x.isOn));
             var presets = filters.Find("goName/Root/Scroll View/View/G:goStateRoot");
             Assert.Equal(5, presets.childCount);
+            filters.Find("goName/label").GetComponent<UIEventListener>().OnPointerEnter();
+            Assert.StartsWith("搜索NPC名字", g.ui.GetUI<UISkyTip>(UIType.SkyTip).text);
+            Assert.Null(filters.Find("性别/label").GetComponent<UIEventListener>());
 
             listItem.btnFind.onClick.Invoke();
             Assert.Null(g.ui.GetUI<UITextInfo>(UIType.TextInfo));
