@@ -1,6 +1,5 @@
 using System.Linq;
 using DataUnit;
-using MelonLoader;
 using MOD_Telvevik;
 using UnityEngine;
 using UnityEngine.UI;
@@ -13,7 +12,6 @@ namespace Tests
         static Transform Presets(UITextInfo window) => window.transform.Find("SearchFilters/goName/Root/Scroll View/View/G:goStateRoot");
         static Button Preset(UITextInfo window, int index) => Presets(window).GetChild(index).GetChild(0).GetComponent<Button>();
         static string PickerText(UITextInfo window) => window.transform.Find("SearchFilters/goName/Button").GetComponentInChildren<Text>().text;
-        static IniFile Ini() => new IniFile(ModMain.preferencesCategory.SavePath.Value);
 
         static WorldUnitBase Unit(string unitID, string name, int bornLuckID = 2426)
         {
@@ -58,7 +56,7 @@ namespace Tests
         public void PresetButton_SwitchesThePreset_AndReloadsEveryGroupFromIt()
         {
             Harness.Reset();
-            var ini = Ini();
+            var ini = Harness.Ini();
             ini.SetString("SeachNpcCondition1", "性别", "2");
             ini.SetString("SeachNpcCondition1", "流派", "3");
             ini.SetString("SeachNpcCondition1", "总显示", "1");
@@ -74,8 +72,8 @@ namespace Tests
 
             window.Row("流派")[4].isOn = true;
             window.Search();
-            Assert.Equal("3|4", Ini().GetString("SeachNpcCondition1", "流派"));
-            Assert.Null(Ini().GetString("SeachNpcCondition", "流派"));
+            Assert.Equal("3|4", Harness.Ini().GetString("SeachNpcCondition1", "流派"));
+            Assert.Null(Harness.Ini().GetString("SeachNpcCondition", "流派"));
         }
 
         [Fact]
@@ -84,7 +82,7 @@ namespace Tests
             Harness.Reset();
             var window = Harness.OpenWindow();
             window.Type("|@2=宗门");
-            Assert.Equal("宗门", Ini().GetString("SeachNpcCondition1", "方案名"));
+            Assert.Equal("宗门", Harness.Ini().GetString("SeachNpcCondition1", "方案名"));
             Assert.Equal("宗门", Presets(window).GetChild(1).GetComponentInChildren<Text>().text);
         }
 

@@ -1,5 +1,4 @@
 using System.Linq;
-using MelonLoader;
 using MOD_Telvevik;
 using MOD_Telvevik.Tool;
 using Xunit;
@@ -14,7 +13,7 @@ namespace Tests
         public void FindButton_OpensTheRowsLoadedFromTheIni_AndASecondPressClosesTheWindow()
         {
             Harness.Reset();
-            new IniFile(ModMain.preferencesCategory.SavePath.Value).SetString("SeachNpcCondition", "性别", "2");
+            Harness.Ini().SetString("SeachNpcCondition", "性别", "2");
             var listItem = Harness.ListItem();
             listItem.btnFind.onClick.Invoke();
             var window = g.ui.GetUI<UITextInfo>(UIType.TextInfo);
@@ -46,7 +45,7 @@ namespace Tests
             window.Pick("境界", "练气");
 
             Assert.Equal(new[] { "乙" }, window.Search());
-            var ini = new IniFile(ModMain.preferencesCategory.SavePath.Value);
+            var ini = Harness.Ini();
             Assert.Equal("2", ini.GetString("SeachNpcCondition", "性别"));
             Assert.Equal("SeachNpcCondition", ini.GetString("lastProgramme", "方案"));
 
