@@ -158,7 +158,7 @@ public class ConfMgr
 
     public ConfMgr()
     {
-        string[] gradeNames = { "练气", "筑基", "结晶" };
+        string[] gradeNames = { "练气", "筑基", "结晶", "金丹", "具灵", "元婴", "化神", "悟道", "羽化", "登仙" };
         for (int grade = 1; grade <= gradeNames.Length; grade++)
         {
             roleGrade._allConfList.Add(new ConfRoleGradeItem { id = grade * 2 - 1, grade = grade, gradeName = gradeNames[grade - 1] });
