@@ -77,7 +77,6 @@ public class UIEventListener : MonoBehaviour
     public Il2CppSystem.Action onMouseEnterCall;
     public Il2CppSystem.Action onMouseExitCall;
     public void OnPointerEnter() => onMouseEnterCall?.Invoke();
-    public void OnPointerExit() => onMouseExitCall?.Invoke();
 }
 
 public class UITargetSizeDelta : MonoBehaviour

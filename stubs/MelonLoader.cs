@@ -15,15 +15,11 @@ namespace MelonLoader
     {
         public Type SystemType { get; }
         public string Name { get; }
-        public string Version { get; }
-        public string Author { get; }
 
         public MelonInfoAttribute(Type type, string name, string version, string author, string downloadLink = null)
         {
             SystemType = type;
             Name = name;
-            Version = version;
-            Author = author;
         }
     }
 
@@ -52,25 +48,20 @@ namespace MelonLoader
     {
         public static MelonPreferences_Category CreateCategory(string identifier, string display_name = null)
         {
-            return new MelonPreferences_Category { Identifier = identifier, DisplayName = display_name };
+            return new MelonPreferences_Category();
         }
     }
 
     public class MelonPreferences_Category
     {
-        public string Identifier { get; set; }
-        public string DisplayName { get; set; }
-
         public MelonPreferences_Entry<T> CreateEntry<T>(string identifier, T default_value, string display_name = null)
         {
-            return new MelonPreferences_Entry<T> { Identifier = identifier, DisplayName = display_name, Value = default_value };
+            return new MelonPreferences_Entry<T> { Value = default_value };
         }
     }
 
     public class MelonPreferences_Entry<T>
     {
-        public string Identifier { get; set; }
-        public string DisplayName { get; set; }
         public T Value { get; set; }
     }
 

@@ -1,5 +1,6 @@
 using System.Linq;
 using MOD_Telvevik;
+using MOD_Telvevik.Tool;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -20,7 +21,7 @@ namespace Tests
                 property.selectLuck.Add(new WorldUnitLuckBase { luckConf = g.conf.roleCreateFeature.GetItem(id) });
             }
             property.RandomProperty();
-            Assert.Equal("1104|3001", Harness.Ini().GetString("LockBornLuck", "锁定的气运"));
+            Assert.Equal("1104|3001", ModStringTool.FindIniFile().GetString("LockBornLuck", "锁定的气运"));
             Assert.Equal(new[] { 1104, 3001 }, Ids(property).Take(2));
             Assert.Equal(3, Ids(property).Distinct().Count());
 
@@ -39,10 +40,10 @@ namespace Tests
             Assert.Equal("命中注定的天命之子", property.randomLuck[2].introduceText);
 
             ModMain.preferencesCategory.IsAbleSelectFateFeature.Value = false;
-            Harness.Ini().SetString("LockBornLuck", "锁定的气运", "9999|2426");
+            ModStringTool.FindIniFile().SetString("LockBornLuck", "锁定的气运", "9999|2426");
             property.RandomProperty();
             Assert.Equal("无效气运ID:9999", UITipItem.tips.Single());
-            Assert.Equal("2426", Harness.Ini().GetString("LockBornLuck", "锁定的气运"));
+            Assert.Equal("2426", ModStringTool.FindIniFile().GetString("LockBornLuck", "锁定的气运"));
             Assert.Equal(2426, Ids(property)[0]);
         }
 
@@ -68,12 +69,12 @@ namespace Tests
             Assert.Equal("发型(30)", Row(first));
             first.womanDressItems[0].index = 2;
             first.DestroyUI();
-            Assert.Equal("3", Harness.Ini().GetString("womanDressItems", "发型"));
+            Assert.Equal("3", ModStringTool.FindIniFile().GetString("womanDressItems", "发型"));
             Assert.Equal("保存数据到" + ModMain.preferencesCategory.SavePath.Value, UITipItem.tips.Last());
 
             Assert.Equal("发型(20)", Row(Facade(UnitSexType.Woman)));
             Assert.Equal(1, Facade(UnitSexType.Man).manDressItems[0].index);
-            Harness.Ini().SetString("womanDressItems", "发型", "9");
+            ModStringTool.FindIniFile().SetString("womanDressItems", "发型", "9");
             Assert.Equal(0, Facade(UnitSexType.Woman).womanDressItems[0].index);
             ModMain.preferencesCategory.IsSaveLastCreatData.Value = false;
             Assert.Equal("发型(10)", Row(Facade(UnitSexType.Woman)));

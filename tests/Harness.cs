@@ -46,9 +46,6 @@ namespace Tests
             return g.world.unit.CreateUnit(unitID, name, sex, gradeID, beauty);
         }
 
-        /// <summary>The mod's ini file.</summary>
-        public static IniFile Ini() => new IniFile(ModMain.preferencesCategory.SavePath.Value);
-
         /// <summary>The NPC list of every NPC in the world, updated as the game does.</summary>
         public static UINPCUnitInfoListItem ListItem()
         {

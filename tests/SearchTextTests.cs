@@ -1,6 +1,7 @@
 using System.Linq;
 using DataUnit;
 using MOD_Telvevik;
+using MOD_Telvevik.Tool;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -56,7 +57,7 @@ namespace Tests
         public void PresetButton_SwitchesThePreset_AndReloadsEveryGroupFromIt()
         {
             Harness.Reset();
-            var ini = Harness.Ini();
+            var ini = ModStringTool.FindIniFile();
             ini.SetString("SeachNpcCondition1", "性别", "2");
             ini.SetString("SeachNpcCondition1", "流派", "3");
             ini.SetString("SeachNpcCondition1", "总显示", "1");
@@ -72,8 +73,8 @@ namespace Tests
 
             window.Row("流派")[4].isOn = true;
             window.Search();
-            Assert.Equal("3|4", Harness.Ini().GetString("SeachNpcCondition1", "流派"));
-            Assert.Null(Harness.Ini().GetString("SeachNpcCondition", "流派"));
+            Assert.Equal("3|4", ModStringTool.FindIniFile().GetString("SeachNpcCondition1", "流派"));
+            Assert.Null(ModStringTool.FindIniFile().GetString("SeachNpcCondition", "流派"));
         }
 
         [Fact]
@@ -82,7 +83,7 @@ namespace Tests
             Harness.Reset();
             var window = Harness.OpenWindow();
             window.Type("|@2=宗门");
-            Assert.Equal("宗门", Harness.Ini().GetString("SeachNpcCondition1", "方案名"));
+            Assert.Equal("宗门", ModStringTool.FindIniFile().GetString("SeachNpcCondition1", "方案名"));
             Assert.Equal("宗门", Presets(window).GetChild(1).GetComponentInChildren<Text>().text);
         }
 

@@ -13,7 +13,7 @@ namespace Tests
         public void FindButton_OpensTheRowsLoadedFromTheIni_AndASecondPressClosesTheWindow()
         {
             Harness.Reset();
-            Harness.Ini().SetString("SeachNpcCondition", "性别", "2");
+            ModStringTool.FindIniFile().SetString("SeachNpcCondition", "性别", "2");
             var listItem = Harness.ListItem();
             listItem.btnFind.onClick.Invoke();
             var window = g.ui.GetUI<UITextInfo>(UIType.TextInfo);
@@ -45,7 +45,7 @@ namespace Tests
             window.Pick("境界", "练气");
 
             Assert.Equal(new[] { "乙" }, window.Search());
-            var ini = Harness.Ini();
+            var ini = ModStringTool.FindIniFile();
             Assert.Equal("2", ini.GetString("SeachNpcCondition", "性别"));
             Assert.Equal("SeachNpcCondition", ini.GetString("lastProgramme", "方案"));
 

@@ -8,7 +8,6 @@ namespace MOD_Telvevik.Tool.Melon
     /// </summary>
     internal class PreferencesCategory
     {
-        public MelonPreferences_Category category { get; }
         public MelonPreferences_Entry<bool> IsSaveLastCreatData { get; }
         public MelonPreferences_Entry<bool> IsAbleSelectFateFeature { get; }
         public MelonPreferences_Entry<bool> IsSelectMax { get; }
@@ -16,7 +15,7 @@ namespace MOD_Telvevik.Tool.Melon
 
         public PreferencesCategory()
         {
-            category = MelonPreferences.CreateCategory("MOD_Telvevik");
+            MelonPreferences_Category category = MelonPreferences.CreateCategory("MOD_Telvevik");
             IsSaveLastCreatData = category.CreateEntry("IsSaveLastCreatData", true, "创建角色时保存并读取上次的气运和外观");
             IsAbleSelectFateFeature = category.CreateEntry("IsAbleSelectFateFeature", false, "创建角色时没有命格气运则加一个");
             IsSelectMax = category.CreateEntry("IsSelectMax", true, "道具数量框默认选最大可选数量");
