@@ -57,7 +57,7 @@ namespace MOD_Telvevik
             // other code holds.
             List<string> strings = Dictionary[name];
             strings.Clear();
-            List<string> loadString = FindIniFile().GetString(Section, name, "0").Split('|').ToList();
+            List<string> loadString = FindIniFile().GetString(Section, name, moreSelect ? "-1" : "0").Split('|').ToList();
 
             // Drops saved indices past the last toggle. For example, with 5 toggles a saved "7" is
             // removed.
@@ -471,7 +471,7 @@ namespace MOD_Telvevik
         private GameObject MakeTogglebjec(GameObject gameObject)
         {
             GameObject toggles = UnityEngine.Object.Instantiate<GameObject>(uitextInfo.ptextInfo.gameObject, gameObject.transform);
-            UnityEngine.Object.Destroy(gameObject.GetComponent<TextMeshProUGUI>());
+            UnityEngine.Object.Destroy(toggles.GetComponent<TextMeshProUGUI>());
             toggles.name = "goToggles";
             toggles.SetActive(true);
             // Fixed 8 columns of 85x25 cells, so longer option lists wrap onto new rows.

@@ -66,7 +66,7 @@ namespace MOD_Telvevik
             {
                 //如果是数字代表的筛选属性, 那么进行排序处理. 
                 if (ModStringTool.IsIntStringList(item.Value))
-                    item.Value.OrderBy(x => int.Parse(x));
+                    item.Value.Sort((x, y) => int.Parse(x).CompareTo(int.Parse(y)));
                 iniFile.SetString(ConditionUI.Section, item.Key, string.Join("|", item.Value));
             }
             g.ui.OpenUI(UIType.Loading);

@@ -45,6 +45,10 @@ namespace Tests
             Assert.Equal("无效气运ID:9999", UITipItem.tips.Single());
             Assert.Equal("2426", ModStringTool.FindIniFile().GetString("LockBornLuck", "锁定的气运"));
             Assert.Equal(2426, Ids(property)[0]);
+
+            ModStringTool.FindIniFile().SetString("LockBornLuck", "锁定的气运", "3001|1104|1720|2426");
+            property.RandomProperty();
+            Assert.Equal(new[] { 3001, 1104, 1720 }, Ids(property));
         }
 
         [Fact]

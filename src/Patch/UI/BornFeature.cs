@@ -76,14 +76,15 @@ namespace MOD_Telvevik.Patch.UI
 
         /// <summary>
         /// Places each valid locked item at slot i - j, where j counts the invalid ids skipped so
-        /// far. If the item already sits elsewhere, the displaced entry swaps into that slot, so no
-        /// item appears twice. Invalid ids are reported, removed and saved back.
+        /// far, until the slots are full. If the item already sits elsewhere, the displaced entry
+        /// swaps into that slot, so no item appears twice. Invalid ids are reported, removed and
+        /// saved back.
         /// </summary>
         private void ChageBornFeature(Il2CppSystem.Collections.Generic.List<ConfRoleCreateFeatureItem> __result)
         {
             List<string> luckIDs = new();
             int j = 0;
-            for (int i = 0; i < LockBornLuckS.Count; i++)
+            for (int i = 0; i < LockBornLuckS.Count && i - j < __result.Count; i++)
             {
                 var luckID = LockBornLuckS[i];
                 if (!isRemoveLockBornLuckS(luckID, out int id))
