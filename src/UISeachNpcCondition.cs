@@ -49,9 +49,9 @@ namespace MOD_Telvevik
             UITextInfo uITextInfo = g.ui.CreateUI<UITextInfo>(UIType.TextInfo);
             uITextInfo.ptextInfo.gameObject.SetActive(false);
             uITextInfo.gameObject.AddComponent<ContentSizeFitter>().verticalFit = ContentSizeFitter.FitMode.PreferredSize;
-            Il2CppSystem.Collections.Generic.List<DataStruct<string, string, Il2CppSystem.Action>> list2 = new Il2CppSystem.Collections.Generic.List<DataStruct<string, string, Il2CppSystem.Action>>();
-            list2.Add(new DataStruct<string, string, Il2CppSystem.Action>("确定", "", (Il2CppSystem.Action)new Action(SeachNpcClick)));
-            uITextInfo.InitData("刷选NPC", "", list2);
+            Il2CppSystem.Collections.Generic.List<DataStruct<string, string, Il2CppSystem.Action>> buttons = new Il2CppSystem.Collections.Generic.List<DataStruct<string, string, Il2CppSystem.Action>>();
+            buttons.Add(new DataStruct<string, string, Il2CppSystem.Action>("确定", "", new Action(SeachNpcClick)));
+            uITextInfo.InitData("刷选NPC", "", buttons);
             CreateSearchFiltersUI(uITextInfo);
         }
 
@@ -60,7 +60,7 @@ namespace MOD_Telvevik
             IniFile iniFile = ModStringTool.FindIniFile();
             // lastProgramme records Section when the setting list has "-1" or "3", and _Section
             // otherwise.
-            string section = ConditionUI.Dictionary[ConditionList.setting].Contains("-1") || ConditionUI.Dictionary[ConditionList.setting].Contains("3") ? ConditionUI.Section : ConditionUI._Section;
+            string section = ConditionUI.Dictionary[ConditionList.setting].Contains("-1") || ConditionUI.Dictionary[ConditionList.setting].Contains(((int)SettingType.recordLast).ToString()) ? ConditionUI.Section : ConditionUI._Section;
             iniFile.SetString("lastProgramme", "方案", section);
             foreach (var item in ConditionUI.Dictionary)
             {
@@ -73,7 +73,7 @@ namespace MOD_Telvevik
             g.ui.GetUI<UILoading>(UIType.Loading).InitData("搜索中请耐心等待");
             // The search runs off the main thread. Only the final UI work goes back to the main
             // thread.
-            g.timer.Thread((Il2CppSystem.Action)new Action(() =>
+            g.timer.Thread(new Action(() =>
             {
                 Il2CppSystem.Collections.Generic.List<WorldUnitBase> worldUnitBase = SeachAreaUnits();
                 Il2CppSystem.Collections.Generic.List<WorldUnitBase> list = new Il2CppSystem.Collections.Generic.List<WorldUnitBase>();
@@ -84,15 +84,15 @@ namespace MOD_Telvevik
                     {
                         // Each check calls Next itself. Without that call the queue would stall
                         // and the end step would never run.
-                        if (IsChelect(item))
+                        if (IsSelected(item))
                             list.Add(item);
                         cq.Next();
                     };
-                    cq.Add((Il2CppSystem.Action)call);
+                    cq.Add(call);
                 }
                 Action end = () =>
                 {
-                    GameTool.RunInMainThread((Il2CppSystem.Action)new Action(() =>
+                    GameTool.RunInMainThread(new Action(() =>
                     {
                         g.ui.CloseUI(UIType.Loading, false);
                         if (list.Count == 0)
@@ -109,7 +109,7 @@ namespace MOD_Telvevik
                     }));
                 };
                 // Added last, so it runs only after every unit has been checked.
-                cq.Add((Il2CppSystem.Action)end);
+                cq.Add(end);
                 cq.Run();
             }), null);
         }
@@ -166,7 +166,7 @@ namespace MOD_Telvevik
             conditionList.CreateAllFilter(uitextInfo, verticalLayoutGroup);
         }
 
-        private bool IsChelect(WorldUnitBase worldUnitBase)
+        private bool IsSelected(WorldUnitBase worldUnitBase)
         {
             DataUnit.PropertyData propertyData = GameDate.PropertyData(worldUnitBase);
             bool show = IsSatisfy(ConditionList.show, worldUnitBase, true);
@@ -186,7 +186,7 @@ namespace MOD_Telvevik
             int beautyID = ModStringTool.IsContainsValue(SettingType.AuthenticCharm) ? propertyData.beauty : GameDate.WorldUnitDynData(worldUnitBase).beauty.value;
             bool beauty = IsSatisfy(ConditionList.beauty, g.conf.roleBeauty.GetItemInBeauty(beautyID).id);
             bool school = IsSatisfy(ConditionList.school, worldUnitBase.data.school);
-            bool heroPels = IsSatisfy(worldUnitBase);
+            bool tokens = IsSatisfy(worldUnitBase);
 
             if (GameDate.GetUnit() == worldUnitBase)
                 return false;
@@ -197,9 +197,9 @@ namespace MOD_Telvevik
             {
                 // A unit that passes both the "|" tokens and the show filter is accepted even when
                 // grade, race or the other filters fail.
-                if (heroPels && show)
+                if (tokens && show)
                     return true;
-                else if (heroPels && grade && school && race && sex && marry && trait1 && trait2 && beauty && type && talent)
+                else if (tokens && grade && school && race && sex && marry && trait1 && trait2 && beauty && type && talent)
                     return true;
             }
             return false;
@@ -260,10 +260,10 @@ namespace MOD_Telvevik
                             if (data[1] == "2") { CheckCode.Remove(usingDao); }
                             // A count that does not parse becomes 0, so holding any amount is
                             // enough.
-                            if (!int.TryParse(data[2], out int path)) path = 0;
+                            if (!int.TryParse(data[2], out int minCount)) minCount = 0;
                             foreach (var props in NPCPropsList.props)
                             {
-                                if (CheckCode.Contains(props.propsID) && props.propsCount > path)
+                                if (CheckCode.Contains(props.propsID) && props.propsCount > minCount)
                                     return true;
                             }
                         }
@@ -329,18 +329,18 @@ namespace MOD_Telvevik
             return false;
         }
 
-        private bool IsSatisfy(string key, WorldUnitBase worldUnitBase, bool flag)
+        private bool IsSatisfy(string key, WorldUnitBase worldUnitBase, bool isShow)
         {
             UnitRelationType unitRelationType = GameDate.UnitInfoData().relationData.GetRelation(worldUnitBase);
             bool isHero = BigFightExtensions.IsHero(worldUnitBase);
             bool isPreHero = BigFightExtensions.IsPreHero(worldUnitBase);
-            bool isUnitRelationA = WhichRelationType(unitRelationType, UnitRelationType.HeroGroup, UnitRelationType.FriendHeroGroup);
-            bool isUnitRelationB = WhichRelationType(unitRelationType, UnitRelationType.Family, UnitRelationType.FriendFamilyGroup);
-            bool isUnitRelationC = WhichRelationType(unitRelationType, UnitRelationType.Friend, UnitRelationType.ButtStart, UnitRelationType.ButtStart);
-            bool isUnitRelationD = WhichRelationType(unitRelationType, UnitRelationType.ZeroOne, UnitRelationType.ToZero, UnitRelationType.FromZero, UnitRelationType.Hate);
-            bool isUnitRelationE = g.data.world.marksUnitID.Contains(GameDate.UnitInfoData(worldUnitBase).unitID);
+            bool isHarem = WhichRelationType(unitRelationType, UnitRelationType.HeroGroup, UnitRelationType.FriendHeroGroup);
+            bool isMentor = WhichRelationType(unitRelationType, UnitRelationType.Family, UnitRelationType.FriendFamilyGroup);
+            bool isSworn = WhichRelationType(unitRelationType, UnitRelationType.Friend, UnitRelationType.ButtStart, UnitRelationType.ButtStart);
+            bool isKin = WhichRelationType(unitRelationType, UnitRelationType.ZeroOne, UnitRelationType.ToZero, UnitRelationType.FromZero, UnitRelationType.Hate);
+            bool isMarked = g.data.world.marksUnitID.Contains(GameDate.UnitInfoData(worldUnitBase).unitID);
             List<bool> satisfyCord = new List<bool>();
-            if (flag)
+            if (isShow)
             {
                 // Entries are read in stored order. A "-1" or "0" returns at once and drops any
                 // earlier entries, and an unknown code rejects the unit. int.Parse throws on any
@@ -349,15 +349,15 @@ namespace MOD_Telvevik
                 {
                     switch (int.Parse(item))
                     {
-                        case -1: return (isHero || isPreHero || isUnitRelationA || isUnitRelationB || isUnitRelationC || isUnitRelationD || isUnitRelationE);//全部. 
+                        case -1: return (isHero || isPreHero || isHarem || isMentor || isSworn || isKin || isMarked);//全部. 
                         case 0: return false;//都不显示. 
                         case 1: satisfyCord.Add(isHero); break;//已知武力值
                         case 2: satisfyCord.Add(isPreHero); break;//推测武力值
-                        case 3: satisfyCord.Add(isUnitRelationA); break;
-                        case 4: satisfyCord.Add(isUnitRelationB); break;
-                        case 5: satisfyCord.Add(isUnitRelationC); break;
-                        case 6: satisfyCord.Add(isUnitRelationD); break;
-                        case 7: satisfyCord.Add(isUnitRelationE); break;
+                        case 3: satisfyCord.Add(isHarem); break;
+                        case 4: satisfyCord.Add(isMentor); break;
+                        case 5: satisfyCord.Add(isSworn); break;
+                        case 6: satisfyCord.Add(isKin); break;
+                        case 7: satisfyCord.Add(isMarked); break;
                         default: return false;
                     }
                 }
@@ -404,7 +404,7 @@ namespace MOD_Telvevik
             WorldUnitDynData unitDynData = GameDate.WorldUnitDynData(worldUnitBase);
             // Takes the higher of the top magic and top weapon basis, and a tie takes the weapon
             // one. Every basis equal to that value is listed, so ties give several codes.
-            DynInt dynInt = unitDynData.GetTopBasMg().value > unitDynData.GetTopBasWp().value ? unitDynData.GetTopBasMg() : unitDynData.GetTopBasWp(); ;
+            DynInt dynInt = unitDynData.GetTopBasMg().value > unitDynData.GetTopBasWp().value ? unitDynData.GetTopBasMg() : unitDynData.GetTopBasWp();
             List<int> topBasisList = new List<int>();
             // Without the optimize setting, codes come from basis values. With it, they come from
             // the types of the skills the unit has.
@@ -430,7 +430,6 @@ namespace MOD_Telvevik
             HashSet<int> useSkillsList = new HashSet<int>();
             foreach (var item in worldUnitBase.data.unitData.allActionMartial)
             {
-                string name = item.Value.data.propsInfoBase.name;
                 // values[4] is looked up in the tables above. One skill can add a code only once,
                 // because the set drops duplicates.
                 int typeID = item.Value.data.values[4];
