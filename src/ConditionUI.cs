@@ -41,7 +41,7 @@ namespace MOD_Telvevik
             verticalLayoutGroup = vertical;
             toggleTemplate = toggle;
             Dictionary = new Dictionary<string, List<string>>();
-            Section = FindIniFile().GetString("lastProgramme", "方案", $"{_Section}");
+            Section = FindIniFile().GetString("lastProgramme", "方案", _Section);
         }
 
         private static Dictionary<int, Text> allProgrammeButtonText = new Dictionary<int, Text>();
@@ -95,7 +95,7 @@ namespace MOD_Telvevik
                         // the number will not parse.
                         if (int.TryParse(splitList[0].Remove(0, 1), out int value))
                         {
-                            string section = $"{_Section}";
+                            string section = _Section;
                             // Only 2..5 map to numbered sections (N-1). Any other number falls
                             // back to preset 1, so value is reset to keep
                             // allProgrammeButtonText[value - 1] at key 0.
@@ -128,23 +128,23 @@ namespace MOD_Telvevik
         /// </summary>
         private void ForeachOptionList<T>(string name, List<string> strings, List<Tuple<string, T>> optionList)
         {
-            var flag = strings.Contains("-1") || strings.Contains("全部");
+            var isAllSaved = strings.Contains("-1") || strings.Contains("全部");
             foreach (var option in optionList)
             {
                 Toggle toggle = ToggleDicS[name][optionList.IndexOf(option)];
                 toggle.onValueChanged.RemoveAllListeners();    
-                var flagAll = option.Item1 == "全部";
+                var isAllOption = option.Item1 == "全部";
                 var s = option.Item2.ToString();
-                var flag2 = strings.Contains(s);
+                var isSaved = strings.Contains(s);
                 // If "all" is saved, every toggle is on. The all-toggle itself is on only in that
                 // case.
-                if (flag || flagAll)
+                if (isAllSaved || isAllOption)
                 {
-                    toggle.isOn = flag;
+                    toggle.isOn = isAllSaved;
                 }
                 else
                 {
-                    toggle.isOn = flag2;
+                    toggle.isOn = isSaved;
                 }
             }
         }
@@ -176,11 +176,11 @@ namespace MOD_Telvevik
             // Two-character group names get wider spacing (48 instead of 30).
             var obj = name.Length == 2 ? GroupObject(name, tip, 48) : GroupObject(name, tip, 30);
             var goToggles = MakeTogglebjec(obj);
-            var flag = des != null;
+            var hasDes = des != null;
             foreach (var option in optionList)
             {
                 // When des is given, it must have an entry for every option index.
-                GameObject gameObject = flag ? CreateToggle<T>(goToggles.transform, option, des[optionList.IndexOf(option)]) : CreateToggle<T>(goToggles.transform, option);
+                GameObject gameObject = hasDes ? CreateToggle<T>(goToggles.transform, option, des[optionList.IndexOf(option)]) : CreateToggle<T>(goToggles.transform, option);
                 Toggle toggle = gameObject.GetComponent<Toggle>();
                 ToggleDicS[name].Add(toggle);
                 Toggles.Add(option, toggle);
@@ -223,7 +223,7 @@ namespace MOD_Telvevik
                 string defaultProgramName = $"方案{index + 1}";
                 // Preset index 0 uses the base section, and index i uses base+i. For example, the
                 // third button (index 2) reads "SeachNpcCondition2".
-                string SectionS = index == 0 ? $"{_Section}" : $"{_Section}{index}";
+                string SectionS = index == 0 ? _Section : $"{_Section}{index}";
                 allProgrammeButtonText.Add(index, programGroup.GetChild(i).GetChild(0).GetChild(1).GetComponent<Text>());
                 programGroup.GetChild(i).GetChild(0).GetChild(1).GetComponent<Text>().text = FindIniFile().GetString(SectionS, ProgramName, defaultProgramName);
                 var ini = FindIniFile();
@@ -285,7 +285,7 @@ namespace MOD_Telvevik
             // Shared by both kinds of handler. While it is false, the all-toggle handler leaves
             // the other toggles alone, so a single toggle can sync the all-toggle without
             // cascading back.
-            bool flag = true;
+            bool cascade = true;
 
             foreach (var item in Toggles)
             {
@@ -299,7 +299,7 @@ namespace MOD_Telvevik
                         strings.Clear();
                         foreach (var t in Toggles.Skip(1))
                         {
-                            if (flag)
+                            if (cascade)
                             {
                                 t.Value.isOn = x;
                             }
@@ -357,16 +357,16 @@ namespace MOD_Telvevik
                     item.Value.onValueChanged.AddListener(new Action<bool>(x =>
                     {
                         // True when at least one non-all toggle is off.
-                        var flagAll = !Toggles.Skip(1).All(t => t.Value.isOn);
+                        var anyOff = !Toggles.Skip(1).All(t => t.Value.isOn);
                         // Turning one off while the all-toggle is on unchecks it. Turning the last
-                        // one on checks it. flag blocks the cascade meanwhile.
-                        var flagOne = !x && flagAll;
-                        var flagTwo = x && !flagAll;
-                        if (flagOne || flagTwo)
+                        // one on checks it. cascade is off meanwhile.
+                        var uncheckAll = !x && anyOff;
+                        var checkAll = x && !anyOff;
+                        if (uncheckAll || checkAll)
                         {
-                            flag = false;
+                            cascade = false;
                             Toggles.First().Value.isOn = x;
-                            flag = true;
+                            cascade = true;
                         }
 
                         if (x)
