@@ -30,15 +30,15 @@ namespace MOD_Telvevik
         /// value. schoolList is keyed by string, so it gets the text "全部" as its "all" value
         /// instead.
         /// </summary>
-        void GetAllList(params object[] tuples)
+        void GetAllList(params object[] lists)
         {
-            foreach (var tuple in tuples)
+            foreach (var list in lists)
             {
-                if (tuple is List<Tuple<string, int>> intList)
+                if (list is List<Tuple<string, int>> intList)
                 {
                     this.WhichList(intList, -1);
                 }
-                if ((tuple is List<Tuple<string, string>> stringList))
+                if ((list is List<Tuple<string, string>> stringList))
                 {
                     this.WhichList(stringList, "全部");
                 }
@@ -73,11 +73,11 @@ namespace MOD_Telvevik
                 new string[] { "", SettingDes1, SettingDes2, SettingDes3, SettingDes4, SettingDes5, SettingDes6 });
         }
 
-        void WhichList<T>(List<Tuple<string, T>> optionList, T Object)
+        void WhichList<T>(List<Tuple<string, T>> optionList, T allValue)
         {
             // The "all" entry is always added first, at index 0, so every game option starts at
             // index 1.
-            optionList.Add(Tuple.Create<string, T>("全部", Object));
+            optionList.Add(Tuple.Create<string, T>("全部", allValue));
             // List.Equals is reference equality here, so this checks which field was passed in,
             // not what the list contains.
             if (optionList.Equals(sexList))

@@ -69,9 +69,9 @@ namespace MOD_Telvevik.Patch.UI
         /// </summary>
         private bool isRemoveLockBornLuckS(string luckID, out int id)
         {
-            var flag1 = !int.TryParse(luckID, out id);
-            var flag2 = g.conf.roleCreateFeature.GetItem(id) == null;
-            return flag1 || flag2;
+            var notNumber = !int.TryParse(luckID, out id);
+            var noItem = g.conf.roleCreateFeature.GetItem(id) == null;
+            return notNumber || noItem;
         }
 
         /// <summary>
@@ -114,8 +114,8 @@ namespace MOD_Telvevik.Patch.UI
         {
             var result = __result.ToArray().ToList();
             // Adds a fate trait only when no type 3 item is already present.
-            var FateFeature = result.Exists(x => x.type == 3);
-            if (!FateFeature)
+            var hasFateFeature = result.Exists(x => x.type == 3);
+            if (!hasFateFeature)
             {
                 ConfRoleCreateFeatureItem confItem = GetFeature(3);
                 // Replaces the introduction text with the fate-feature description.
@@ -145,9 +145,9 @@ namespace MOD_Telvevik.Patch.UI
             foreach (var item in g.conf.roleCreateFeature._allConfList)
             {
                 var name = GameTool.LS(item.name);
-                bool flag = string.IsNullOrEmpty(name) || name == "0";
-                bool flag1 = g.conf.fateFeature.GetItem(item.id) != null;
-                if (item.type == Type && !flag && item.duration == duration && item.effect != effect && flag1)
+                bool noName = string.IsNullOrEmpty(name) || name == "0";
+                bool hasFateFeature = g.conf.fateFeature.GetItem(item.id) != null;
+                if (item.type == Type && !noName && item.duration == duration && item.effect != effect && hasFateFeature)
                 {
                     luckSource.Add(item);
                 }

@@ -66,12 +66,12 @@ namespace MOD_Telvevik.Patch.UI
                 var name = GameTool.LS(facadeItemDatas[i].value.name);
                 // Default when no entry exists: the 1-based position of the value with the highest
                 // beauty.
-                var value = (facadeItemDatas[i].values.IndexOf(facadeItemDatas[i].values.ToArray().ToList().OrderByDescending(x => x.beauty).ToList()[0]) + 1).ToString();
-                int value2 = int.Parse(ModStringTool.FindIniFile().GetString(section, name, value)) - 1;
+                var defaultValue = (facadeItemDatas[i].values.IndexOf(facadeItemDatas[i].values.ToArray().ToList().OrderByDescending(x => x.beauty).ToList()[0]) + 1).ToString();
+                int index = int.Parse(ModStringTool.FindIniFile().GetString(section, name, defaultValue)) - 1;
                 // A stored index at or beyond the value count falls back to the first value.
-                if (value2 < facadeItemDatas[i].values.Count)
+                if (index < facadeItemDatas[i].values.Count)
                 {
-                    facadeItemDatas[i].index = value2;
+                    facadeItemDatas[i].index = index;
                 }
                 else
                 {
