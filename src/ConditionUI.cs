@@ -51,7 +51,7 @@ namespace MOD_Telvevik
         /// must already have run for this name, since Dictionary[name] and ToggleDicS[name] are
         /// read directly.
         /// </summary>
-        public void ChangeProgramName<T>(string name, List<Tuple<string, T>> optionList, int index, bool moreSelect = true)
+        public void ReloadGroup<T>(string name, List<Tuple<string, T>> optionList, int index, bool moreSelect = true)
         {
             // The stored list is cleared and refilled rather than replaced, keeping the instance
             // other code holds.
@@ -175,7 +175,7 @@ namespace MOD_Telvevik
             Dictionary<Tuple<string, T>, Toggle> Toggles = new Dictionary<Tuple<string, T>, Toggle>();
             // Two-character group names get wider spacing (48 instead of 30).
             var obj = name.Length == 2 ? GroupObject(name, tip, 48) : GroupObject(name, tip, 30);
-            var goToggles = MakeTogglebjec(obj);
+            var goToggles = MakeTogglesObject(obj);
             var hasDes = des != null;
             foreach (var option in optionList)
             {
@@ -241,19 +241,19 @@ namespace MOD_Telvevik
                 {
                     var cCondition = ModMain.uISeachNpcCondition.conditionList;
                     Section = index == 0 ? _Section : SectionS;
-                    ChangeProgramName(ConditionList.sex, cCondition.sexList,index);
-                    ChangeProgramName(ConditionList.race, cCondition.raceList, index);
-                    ChangeProgramName(ConditionList.marryStatus, cCondition.marryStatusList, index);
-                    ChangeProgramName(ConditionList.talent, cCondition.talentList, index);
-                    ChangeProgramName(ConditionList.grade, cCondition.gradeList, index);
-                    ChangeProgramName(ConditionList.school, cCondition.schoolList, index);
-                    ChangeProgramName(ConditionList.beauty, cCondition.beautyList, index);
-                    ChangeProgramName(ConditionList.trait1, cCondition.traitList, index);
-                    ChangeProgramName(ConditionList.trait2, cCondition.traitList, index, false);
-                    ChangeProgramName(ConditionList.type, cCondition.typeList, index, false);
-                    ChangeProgramName(ConditionList.show, cCondition.showList, index, false);
-                    ChangeProgramName(ConditionList.area, cCondition.areaList, index, false);
-                    ChangeProgramName(ConditionList.setting, cCondition.settingList, index, false);
+                    ReloadGroup(ConditionList.sex, cCondition.sexList,index);
+                    ReloadGroup(ConditionList.race, cCondition.raceList, index);
+                    ReloadGroup(ConditionList.marryStatus, cCondition.marryStatusList, index);
+                    ReloadGroup(ConditionList.talent, cCondition.talentList, index);
+                    ReloadGroup(ConditionList.grade, cCondition.gradeList, index);
+                    ReloadGroup(ConditionList.school, cCondition.schoolList, index);
+                    ReloadGroup(ConditionList.beauty, cCondition.beautyList, index);
+                    ReloadGroup(ConditionList.trait1, cCondition.traitList, index);
+                    ReloadGroup(ConditionList.trait2, cCondition.traitList, index, false);
+                    ReloadGroup(ConditionList.type, cCondition.typeList, index, false);
+                    ReloadGroup(ConditionList.show, cCondition.showList, index, false);
+                    ReloadGroup(ConditionList.area, cCondition.areaList, index, false);
+                    ReloadGroup(ConditionList.setting, cCondition.settingList, index, false);
                     // button is created after this loop, so the null check covers clicks before it
                     // exists.
                     if (button != null)
@@ -453,11 +453,11 @@ namespace MOD_Telvevik
             hlayout.spacing = spacing;
             hlayout.childForceExpandWidth = false;
 
-            MakelabelObjec(gameObject, tip);
+            MakeLabelObject(gameObject, tip);
             return gameObject;
         }
 
-        private void MakelabelObjec(GameObject gameObject,string tip = "")
+        private void MakeLabelObject(GameObject gameObject,string tip = "")
         {
             GameObject label = UnityEngine.Object.Instantiate<GameObject>(uitextInfo.ptextInfo.gameObject, gameObject.transform);
             label.name = "label";
@@ -468,7 +468,7 @@ namespace MOD_Telvevik
             AddUIEventListener(label, tip);
         }
 
-        private GameObject MakeTogglebjec(GameObject gameObject)
+        private GameObject MakeTogglesObject(GameObject gameObject)
         {
             GameObject toggles = UnityEngine.Object.Instantiate<GameObject>(uitextInfo.ptextInfo.gameObject, gameObject.transform);
             UnityEngine.Object.Destroy(toggles.GetComponent<TextMeshProUGUI>());
